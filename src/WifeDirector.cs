@@ -106,11 +106,10 @@ public class WifeDirector : MonoBehaviour {
 		TimeSpentInCurrentRoom += Time.deltaTime;
 
 		/* Once at most one item is left unhidden, the endgame begins */
-		if (CurrentState != WifeState.FoundItem && PlayerInteractionController.GInteractionController.GetItemManifest ().Count <= 1) {
+		if (CurrentState != WifeState.FoundItem && CurrentState != WifeState.EndGame && PlayerInteractionController.GInteractionController.GetItemManifest ().Count <= 1) {
 			// The count covers items still registered with PlayerInteractionController; hidden
 			// items have been removed, so with three items the endgame starts once the second is
-			// hidden. The check also runs while already in EndGame, so EnterEndgameState repeats
-			// each frame as long as the count stays at or below one.
+			// hidden. She enters EndGame once.
 			EnterEndgameState ();
 		}
 
