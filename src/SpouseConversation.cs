@@ -74,6 +74,8 @@ public class SpouseConversation : MonoBehaviour
 			
 			m_spouseAudioSource.Play();
 
+			m_clipTimer = m_spouseAudioSource.clip.length;
+
 			m_nextStoryClip = GetNextClip();
 		}
 	}
@@ -85,6 +87,8 @@ public class SpouseConversation : MonoBehaviour
 		m_spouseAudioSource.Play();
 
 		m_clipTimer = m_spouseAudioSource.clip.length;
+
+		m_nextStoryClip = GetNextClip();
 
 		m_storySegmentTimer = m_targetStorySegmentLength;
 
@@ -114,6 +118,7 @@ public class SpouseConversation : MonoBehaviour
 			"\"" + currentInterruption.m_possibleRoomInterruptions[Random.Range(0, currentInterruption.m_possibleRoomInterruptions.Count)] + "\"");
 
 		m_spouseAudioSource.clip = m_interruptionClips[Random.Range(0, m_interruptionClips.Count)];
+		m_spouseAudioSource.Play();
 	}
 
 	public void AngryResponse()
@@ -136,8 +141,6 @@ public class SpouseConversation : MonoBehaviour
 			result = m_storyClips[index];
 		}
 		while (previous == result);
-
-		m_clipTimer = result.length;
 
 		Debug.Log(result);
 		return result;
