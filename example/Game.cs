@@ -189,10 +189,6 @@ public static class Game
 		spawner.BabbleSpawnPrefab = babble;
 		spawner.BabbleBank = new[] { "blah", "mm-hm", "yadda" };
 
-		WifeDirector director = wife.AddComponent<WifeDirector> ();
-		director.InteractivePointManagerRef = manager;
-		director.BabbleSpawnerRef = spawner;
-
 		SpouseConversation talk = wife.AddComponent<SpouseConversation> ();
 		talk.m_spouseAudioSource = wife.AddComponent<AudioSource> ();
 		talk.m_story = new List<string> { "The flight was cancelled, so I drove.", "Traffic was awful the whole way.", "Anyway, I missed you." };
@@ -203,6 +199,11 @@ public static class Game
 		talk.m_interruptionClips = new List<AudioClip> { Clip ("hm", 0.75f), Clip ("oh", 1) };
 		talk.m_angryResponse = Clip ("angry", 2);
 		talk.m_targetStorySegmentLength = 4;
+
+		// Added after her talk, so that a story begun by her director is timed from the next frame.
+		WifeDirector director = wife.AddComponent<WifeDirector> ();
+		director.InteractivePointManagerRef = manager;
+		director.BabbleSpawnerRef = spawner;
 	}
 
 	/*
