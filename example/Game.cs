@@ -57,8 +57,8 @@ public static class Game
 			for (int frame = (int)Math.Round (seconds / Step); frame > 0; frame--) {
 				Engine.Frame (Step);
 			}
-		} else if (words[0] == "look" && GameObject.Find (name) && Object.FindObjectsOfType<PlayerInteractionController> ().Length > 0) {
-			Transform eye = Object.FindObjectsOfType<PlayerInteractionController> ()[0].CameraTransform;
+		} else if (words[0] == "look" && GameObject.Find (name) && PlayerInteractionController.GInteractionController) {
+			Transform eye = PlayerInteractionController.GInteractionController.CameraTransform;
 			Vector3 target = GameObject.Find (name).transform.position;
 			eye.position = target + new Vector3 (0, 1, -1.5f);
 			eye.LookAt (target, Vector3.up);
