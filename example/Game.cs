@@ -50,6 +50,7 @@ public static class Game
 	public static void Run (string line) {
 		string[] words = line.Trim ().Split (' ', 2);
 		string name = words.Length > 1 ? words[1] : "";
+		GameObject named = GameObject.Find (name);
 		Console.WriteLine ("> " + line);
 		if (words[0] == "click") {
 			Engine.Frame (Step, true);
@@ -57,15 +58,15 @@ public static class Game
 			for (int frame = (int)Math.Round (seconds / Step); frame > 0; frame--) {
 				Engine.Frame (Step);
 			}
-		} else if (words[0] == "look" && GameObject.Find (name) && PlayerInteractionController.GInteractionController) {
+		} else if (words[0] == "look" && named && PlayerInteractionController.GInteractionController) {
 			Transform eye = PlayerInteractionController.GInteractionController.CameraTransform;
-			Vector3 target = GameObject.Find (name).transform.position;
+			Vector3 target = named.transform.position;
 			eye.position = target + new Vector3 (0, 1, -1.5f);
 			eye.LookAt (target, Vector3.up);
 			Engine.Frame (Step);
-		} else if (words[0] == "select" && GameObject.Find (name)) {
+		} else if (words[0] == "select" && named) {
 			Engine.GizmoRays.Clear ();
-			GameObject.Find (name).SendMessage ("OnDrawGizmosSelected");
+			named.SendMessage ("OnDrawGizmosSelected");
 			foreach (var ray in Engine.GizmoRays) {
 				Console.WriteLine ("ray from " + ray.from + " by " + ray.direction + ", " + ray.direction.magnitude.ToString ("F2") + " long, colour " + ray.color.r + "," + ray.color.g + "," + ray.color.b);
 			}
