@@ -32,13 +32,14 @@ public class BabbleSpawn : MonoBehaviour {
 
 		// Alpha is 1 minus the age, set before the age grows: 1 on the first frame, 0.5 at 0.5 s,
 		// 0 at 1 s and below zero for the last 0.2 s. Reading .material gives this renderer its
-		// own material instance.
+		// own material instance, which is destroyed with the mark.
 		RendererRef.material.SetColor ("_Color", new Color (1.0f, 1.0f, 1.0f, 1.0f - LifeTime));
 
 		this.TransformRef.position	= TempPosition;
 		this.LifeTime				+= Time.deltaTime;
 
 		if (this.LifeTime >= BabbleSpawn.TotalLifeTime) {
+			Destroy (RendererRef.material);
 			Destroy (this.gameObject);
 		}
 	}
