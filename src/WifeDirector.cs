@@ -312,10 +312,8 @@ public class WifeDirector : MonoBehaviour {
 	/* Overload method, allows user to specify a target of a room change
 	 * Whether or not to remove from the "not visited" list is optional
 	 */ 
-	void EnterNewRoomTransitionState(Room TargetRoom, bool bRemoveFromUnvisted = true) {
+	void EnterNewRoomTransitionState(Room NewRoom, bool bRemoveFromUnvisted = true) {
 		CurrentState = WifeState.TransitionToNewRoom;
-
-		Room NewRoom = TargetRoom;
 
 		if (bRemoveFromUnvisted) {
 			UnvisitedRooms.Remove (NewRoom);
