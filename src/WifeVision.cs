@@ -31,18 +31,18 @@ public class WifeVision : MonoBehaviour
     void Update()
     {
         FoundItem = null;
-        var itemsInView = PlayerInteractionController.GInteractionController.GetItemManifest();
+        var itemManifest = PlayerInteractionController.GInteractionController.GetItemManifest();
 
-        foreach (HideableItem item in itemsInView)
+        foreach (HideableItem item in itemManifest)
         {
             Vector3 itemPos = item.TransformRef.position;
             itemPos.y = VisionRoot.position.y;
 
-            Vector3 dirToVector = itemPos - VisionRoot.position;
+            Vector3 dirToItem = itemPos - VisionRoot.position;
 
-            if (dirToVector.magnitude < VisionDistance)
+            if (dirToItem.magnitude < VisionDistance)
             {
-                float dot = Vector3.Dot(dirToVector.normalized, VisionRoot.forward);
+                float dot = Vector3.Dot(dirToItem.normalized, VisionRoot.forward);
                 if (dot >= Mathf.Cos(VisionAngle / 2 * Mathf.Deg2Rad))
                 {
                     FoundItem = item;
